@@ -1,0 +1,27 @@
+// Starts the game and reads commands from standard input, one a line (see README.md). With --offline the
+// local web responder is not started, so the game's connection check fails and it stays signed out.
+using System;
+using System.Linq;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		if (!args.Contains("--offline") && !Responder.Start())
+		{
+			Console.Error.WriteLine("http_proxy is not set: the web responder is not started and the game stays offline");
+		}
+		Host host = new Host();
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			Console.WriteLine("> " + line);
+			if (!host.Run(line))
+			{
+				Console.WriteLine("the game quit");
+				break;
+			}
+		}
+		return 0;
+	}
+}
