@@ -336,6 +336,7 @@ public static class Scenes
 		if (parent != null)
 		{
 			go.transform.SetParent(parent.transform);
+			go.transform.localPosition = Vector3.zero;
 		}
 		go.SetActive(active);
 		return go;

@@ -1,0 +1,116 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using State = GameController.GameState;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts the game as the example does, each test with its own PlayerPrefs file.
+public abstract class GameTest : IDisposable
+{
+	public const float LeftX = 320f, RightX = 960f, LaneY = 360f;
+	protected readonly string Prefs = Path.GetTempFileName();
+	protected Host Host;
+
+	static GameTest()
+	{
+		if (Environment.GetEnvironmentVariable("http_proxy") == null)
+		{
+			Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:38642");
+		}
+		Responder.Start();
+	}
+
+	protected GameTest()
+	{
+		File.Delete(Prefs);
+	}
+
+	public void Dispose()
+	{
+		File.Delete(Prefs);
+		Assert.Equal(0, Engine.Errors);
+	}
+
+	protected static GameData Data => GameData.current_gamedata;
+	protected static GameController Game => GameController.current_gamecontroller;
+	protected static PlayerController Player => PlayerController.current_playercontroller;
+	protected static State CurrentState => GameController.current_gamestate;
+
+	protected void Launch()
+	{
+		PlayerPrefs.Path = Prefs;
+		Host = new Host();
+		Host.Wait(2f);
+	}
+
+	// The first launch opens the gift screen; a reload of scene 1 gives the plain menu.
+	protected void LaunchToMenu()
+	{
+		Launch();
+		Press("GoToMainMenu");
+	}
+
+	protected void Press(string button, int number = 0)
+	{
+		Host.Press(button, number);
+		Host.Wait(0.5f);
+	}
+
+	// Starts a run and taps left and right, which closes the first runs' instructions.
+	protected void Play()
+	{
+		Press("PlayGame");
+		Host.Tap(LeftX, LaneY);
+		Host.Wait(0.5f);
+		Host.Tap(RightX, LaneY);
+		Host.Wait(0.5f);
+	}
+
+	// A run with no random traffic or pickups, for placing them by hand.
+	protected void PlayQuiet()
+	{
+		Play();
+		ObstacleGenerator.current_obstaclegenerator.DisableScript = true;
+		PickupGenerator.current_pickupgenerator.DisableScript = true;
+		foreach (GameObject item in ObjectPoolManager.current_poolmanager.ObstacleCollection.Concat(ObjectPoolManager.current_poolmanager.PickupCollection))
+		{
+			item.SetActive(false);
+		}
+	}
+
+	// Takes a car (type 1) or a pickup (type 2) from the pool and puts it ahead of the player.
+	protected static GameObject Spawn(int type, int index, float x, float z)
+	{
+		GameObject item = ObjectPoolManager.current_poolmanager.GetPooledObjectFromInventory(type, index);
+		item.transform.position = new Vector3(x, type == 2 ? 0.4f : 0f, z);
+		item.SetActive(true);
+		return item;
+	}
+
+	protected static GameObject Find(string name)
+	{
+		return Engine.Objects().First(go => go.name == name);
+	}
+
+	protected static bool Active(string name)
+	{
+		return Find(name).activeInHierarchy;
+	}
+
+	protected static string TextOf(string name)
+	{
+		return Find(name).GetComponent<UnityEngine.UI.Text>().text;
+	}
+
+	protected void WaitFor(Func<bool> condition, float seconds = 60f)
+	{
+		for (float waited = 0f; !condition() && waited < seconds; waited += Engine.FrameTime)
+		{
+			Host.Wait(Engine.FrameTime);
+		}
+		Assert.True(condition());
+	}
+}
