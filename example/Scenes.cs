@@ -323,6 +323,7 @@ public static class Scenes
 		// What leaves this zone behind the player goes back to its pool.
 		GameObject zone = Node("DespawnZone", null);
 		zone.tag = "GameController";
+		zone.layer = IgnoreRaycast;
 		BoxCollider zoneBox = zone.AddComponent<BoxCollider>();
 		zoneBox.isTrigger = true;
 		zoneBox.center = new Vector3(0f, 5f, 40f);

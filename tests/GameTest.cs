@@ -63,22 +63,33 @@ public abstract class GameTest : IDisposable
 	protected void Play()
 	{
 		Press("PlayGame");
+		CloseInstructions();
+	}
+
+	protected void CloseInstructions()
+	{
 		Host.Tap(LeftX, LaneY);
 		Host.Wait(0.5f);
 		Host.Tap(RightX, LaneY);
 		Host.Wait(0.5f);
 	}
 
-	// A run with no random traffic or pickups, for placing them by hand.
-	protected void PlayQuiet()
+	// Stops the random traffic and pickups, for placing them by hand.
+	protected static void Quiet()
 	{
-		Play();
 		ObstacleGenerator.current_obstaclegenerator.DisableScript = true;
 		PickupGenerator.current_pickupgenerator.DisableScript = true;
-		foreach (GameObject item in ObjectPoolManager.current_poolmanager.ObstacleCollection.Concat(ObjectPoolManager.current_poolmanager.PickupCollection))
+		foreach (GameObject item in Pooled(1).Concat(Pooled(2)))
 		{
 			item.SetActive(false);
 		}
+	}
+
+	// The active cars (type 1) or pickups (type 2) taken from the pools.
+	protected static GameObject[] Pooled(int type)
+	{
+		ObjectPoolManager pool = ObjectPoolManager.current_poolmanager;
+		return (type == 0 ? pool.LevelCollection : type == 1 ? pool.ObstacleCollection : pool.PickupCollection).Where(item => item.activeInHierarchy).ToArray();
 	}
 
 	// Takes a car (type 1) or a pickup (type 2) from the pool and puts it ahead of the player.
