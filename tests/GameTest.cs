@@ -101,6 +101,42 @@ public abstract class GameTest : IDisposable
 		return item;
 	}
 
+	protected void ClickOn(string menuObject)
+	{
+		var point = Scenes.MenuObjects.First(entry => entry.name == menuObject);
+		Host.Click(point.x, point.y);
+	}
+
+	protected void TapOn(string menuObject)
+	{
+		var point = Scenes.MenuObjects.First(entry => entry.name == menuObject);
+		Host.Tap(point.x, point.y);
+	}
+
+	// What the game printed while doing something.
+	protected static string Printed(Action action)
+	{
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		try
+		{
+			action();
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return output.ToString();
+	}
+
+	// Plays the ready ad with nobody listening, so no new one is fetched.
+	protected static void UseUpTheAd()
+	{
+		Heyzap.HZIncentivizedAd.SetDisplayListener(null);
+		Heyzap.HZIncentivizedAd.Show();
+	}
+
 	protected static GameObject Find(string name)
 	{
 		return Engine.Objects().First(go => go.name == name);
