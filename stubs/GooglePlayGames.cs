@@ -202,20 +202,22 @@ namespace GooglePlayGames
 
 		public void ShowLeaderboardUI(string leaderboardId)
 		{
+			Console.WriteLine("Leaderboard " + leaderboardId + ":");
 			foreach (KeyValuePair<(string board, string player), long> entry in bestScores)
 			{
 				if (entry.Key.board == leaderboardId)
 				{
-					Console.WriteLine("Leaderboard " + leaderboardId + ": " + entry.Key.player + " " + entry.Value);
+					Console.WriteLine("  " + entry.Key.player + " " + entry.Value);
 				}
 			}
 		}
 
 		public void ShowAchievementsUI()
 		{
+			Console.WriteLine("Achievements:");
 			foreach (KeyValuePair<string, Achievement> entry in achievements)
 			{
-				Console.WriteLine("Achievement " + entry.Key + ": " + (entry.Value.IsUnlocked ? "unlocked" : "locked") + ", " + entry.Value.CurrentSteps + " steps");
+				Console.WriteLine("  " + entry.Key + ": " + (entry.Value.IsUnlocked ? "unlocked" : "locked") + ", " + entry.Value.CurrentSteps + " steps");
 			}
 		}
 
