@@ -399,7 +399,7 @@ public static class Scenes
 		box.isTrigger = true;
 		box.center = new Vector3(0f, -0.5f, 0f);
 		box.size = new Vector3(3f * Lane, 1f, 10f);
-		road.AddComponent<MeshFilter>().mesh.bounds = new Bounds(Vector3.zero, new Vector3(3f * Lane, 0.1f, 10f));
+		road.AddComponent<MeshFilter>().mesh.bounds.size = new Vector3(3f * Lane, 0.1f, 10f);
 		road.AddComponent<AutoMoveAndRotate>();
 		return road;
 	}

@@ -33,20 +33,16 @@ namespace GooglePlayGames.BasicApi
 
 	public enum LeaderboardStart
 	{
-		TopScores,
 		PlayerCentered
 	}
 
 	public enum LeaderboardCollection
 	{
-		Public,
-		Social
+		Public
 	}
 
 	public enum LeaderboardTimeSpan
 	{
-		Daily,
-		Weekly,
 		AllTime
 	}
 
@@ -78,14 +74,12 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
 	public enum DataSource
 	{
-		ReadCacheOrNetwork,
-		ReadNetworkOnly
+		ReadCacheOrNetwork
 	}
 
 	public enum ConflictResolutionStrategy
 	{
-		UseLongestPlaytime,
-		UseOriginal
+		UseLongestPlaytime
 	}
 
 	public interface ISavedGameMetadata

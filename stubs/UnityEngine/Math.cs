@@ -100,7 +100,6 @@ namespace UnityEngine
 
 		public override bool Equals(object other) => other is Vector3 v && this == v;
 		public override int GetHashCode() => HashCode.Combine(x, y, z);
-		public override string ToString() => "(" + x.ToString("0.00") + ", " + y.ToString("0.00") + ", " + z.ToString("0.00") + ")";
 	}
 
 	public struct Quaternion
@@ -237,21 +236,12 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public float distance;
-		public Vector3 point;
 
 		public Transform transform => collider == null ? null : collider.transform;
 	}
 
 	public struct Bounds
 	{
-		public Vector3 center;
 		public Vector3 size;
-
-		public Bounds(Vector3 center, Vector3 size)
-		{
-			this.center = center;
-			this.size = size;
-		}
 	}
 }

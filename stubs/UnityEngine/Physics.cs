@@ -150,7 +150,7 @@ namespace UnityEngine
 				{
 					nearest = enter;
 					hit = true;
-					hitInfo = new RaycastHit { collider = collider, distance = enter, point = origin + direction * enter };
+					hitInfo = new RaycastHit { collider = collider };
 				}
 			}
 			return hit;

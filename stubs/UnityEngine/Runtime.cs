@@ -39,8 +39,6 @@ namespace UnityEngine
 	public enum TouchPhase
 	{
 		Began,
-		Moved,
-		Stationary,
 		Ended,
 		Canceled
 	}
@@ -54,9 +52,7 @@ namespace UnityEngine
 
 	public enum DeviceType
 	{
-		Unknown,
 		Handheld,
-		Console,
 		Desktop
 	}
 
@@ -163,18 +159,12 @@ namespace UnityEngine
 
 	public enum FullScreenMovieControlMode
 	{
-		Full,
-		Minimal,
-		CancelOnInput,
 		Hidden
 	}
 
 	public enum FullScreenMovieScalingMode
 	{
-		None,
-		AspectFit,
-		AspectFill,
-		Fill
+		AspectFill
 	}
 
 	public static class Handheld
@@ -234,8 +224,7 @@ namespace UnityEngine.SceneManagement
 {
 	public enum LoadSceneMode
 	{
-		Single,
-		Additive
+		Single
 	}
 
 	public struct Scene
