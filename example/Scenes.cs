@@ -157,14 +157,14 @@ public static class Scenes
 		game.ResumeUI = resumeUI;
 		game.RateUI = rateUI;
 		game.PlayerContainer = container;
-		game.HeadStartButton = ButtonNode("HeadStartButton", running, false);
-		game.GetAGasCanButton = ButtonNode("GetAGasCanButton", mainMenu, false);
-		game.ContinueWithAdButton = ButtonNode("ContinueWithAdButton", continueUI, false);
-		game.ContinueWithGasCanButton = ButtonNode("ContinueWithGasCanButton", continueUI, false);
-		game.DoubleCoinButton = ButtonNode("DoubleCoinButton", canvas, false);
+		game.HeadStartButton = ButtonNode("HeadStartButton", running, "Head start");
+		game.GetAGasCanButton = ButtonNode("GetAGasCanButton", mainMenu, "Watch an ad for a gas can");
+		game.ContinueWithAdButton = ButtonNode("ContinueWithAdButton", continueUI, "Continue after an ad");
+		game.ContinueWithGasCanButton = ButtonNode("ContinueWithGasCanButton", continueUI, "Continue for gas cans");
+		game.DoubleCoinButton = ButtonNode("DoubleCoinButton", canvas, "Double the coins after an ad");
 		game.DoubleCoinButton.SetActive(false);
-		game.RateButton = ButtonNode("RateButton", gameOverUI, false);
-		game.ShareButton = ButtonNode("ShareButton", gameOverUI, false);
+		game.RateButton = ButtonNode("RateButton", gameOverUI, "Rate");
+		game.ShareButton = ButtonNode("ShareButton", gameOverUI, "Share");
 		game.GameInstructionsControl = Panel("GameInstructionsControl", running);
 		game.GameInstructionsHeadstart = Panel("GameInstructionsHeadstart", running);
 		playerController.TutorialInstructions = game.GameInstructionsControl;
@@ -190,9 +190,9 @@ public static class Scenes
 		ui.SoundTick = Node("SoundTick", optionsUI);
 		ui.MusicTick = Node("MusicTick", optionsUI);
 		ui.VSyncTick = Node("VSyncTick", optionsUI);
-		ui.SoundButton = ButtonNode("SoundButton", optionsUI, false);
-		ui.MusicButton = ButtonNode("MusicButton", optionsUI, false);
-		ui.VSyncButton = ButtonNode("VSyncButton", optionsUI, false);
+		ui.SoundButton = ButtonNode("SoundButton", optionsUI, null);
+		ui.MusicButton = ButtonNode("MusicButton", optionsUI, null);
+		ui.VSyncButton = ButtonNode("VSyncButton", optionsUI, null);
 		ui.CarSelectionPreviewImage = Node("CarSelectionPreviewImage", garage);
 		ui.CarSelectionPreviewImage.AddComponent<Animator>();
 		ui.CarNames = Nodes("CarName{0}", 0, 6, garage);
@@ -209,19 +209,19 @@ public static class Scenes
 		ui.CarUnlockGasCanCostText = Label("CarUnlockGasCanCostText", garage);
 		ui.CollectedCoinsTextCarSelection = Label("CollectedCoinsTextCarSelection", garage);
 		ui.CollectedGasCanText = Label("CollectedGasCanText", garage);
-		ui.LoadPreviousCarButton = ButtonNode("LoadPreviousCarButton", garage, false);
-		ui.LoadNextCarButton = ButtonNode("LoadNextCarButton", garage, false);
-		ui.DriveCarButton = ButtonNode("DriveCarButton", garage, false);
-		ui.UnlockCarButton = ButtonNode("UnlockCarButton", garage, false);
-		ui.BuyCarWithCoinButton = ButtonNode("BuyCarWithCoinButton", garage, true);
-		ui.BuyCarWithGasCanButton = ButtonNode("BuyCarWithGasCanButton", garage, true);
+		ui.LoadPreviousCarButton = ButtonNode("LoadPreviousCarButton", garage, "<");
+		ui.LoadNextCarButton = ButtonNode("LoadNextCarButton", garage, ">");
+		ui.DriveCarButton = ButtonNode("DriveCarButton", garage, "Drive");
+		ui.UnlockCarButton = ButtonNode("UnlockCarButton", garage, "Unlock");
+		ui.BuyCarWithCoinButton = ButtonNode("BuyCarWithCoinButton", garage, "");
+		ui.BuyCarWithGasCanButton = ButtonNode("BuyCarWithGasCanButton", garage, "");
 		ui.BuyUICoinsText = Label("BuyUICoinsText", garage);
 		ui.BuyUIGasCanText = Label("BuyUIGasCanText", garage);
 		ui.ShopIndicatorUI = Node("ShopIndicatorUI", garage);
-		ui.UpgradeUIButton = ButtonNode("UpgradeUIButton", garage, false);
-		ui.UpgradeShieldButton = ButtonNode("UpgradeShieldButton", garage, false);
-		ui.UpgradeMagnetButton = ButtonNode("UpgradeMagnetButton", garage, false);
-		ui.UpgradeScoreMultiplierButton = ButtonNode("UpgradeScoreMultiplierButton", garage, false);
+		ui.UpgradeUIButton = ButtonNode("UpgradeUIButton", garage, null);
+		ui.UpgradeShieldButton = ButtonNode("UpgradeShieldButton", garage, null);
+		ui.UpgradeMagnetButton = ButtonNode("UpgradeMagnetButton", garage, null);
+		ui.UpgradeScoreMultiplierButton = ButtonNode("UpgradeScoreMultiplierButton", garage, null);
 		ui.ShieldStar = Nodes("ShieldStar{0}", 1, 4, garage);
 		ui.MagnetStar = Nodes("MagnetStar{0}", 1, 4, garage);
 		ui.ScoreboostStar = Nodes("ScoreboostStar{0}", 1, 4, garage);
@@ -238,20 +238,20 @@ public static class Scenes
 		ui.CollectedCoinsTextStore = Label("CollectedCoinsTextStore", storeUI);
 		ui.CollectedHeadstartText = Label("CollectedHeadstartText", storeUI);
 		ui.CollectedBarrelText = Label("CollectedBarrelText", storeUI);
-		ui.BuyHeadStartButtonStore = ButtonNode("BuyHeadStartButtonStore", storeUI, true);
-		ui.BuyBarrelButtonStore = ButtonNode("BuyBarrelButtonStore", storeUI, true);
-		ui.BuyMysteriousToolboxButtonStore = ButtonNode("BuyMysteriousToolboxButtonStore", storeUI, true);
+		ui.BuyHeadStartButtonStore = ButtonNode("BuyHeadStartButtonStore", storeUI, "");
+		ui.BuyBarrelButtonStore = ButtonNode("BuyBarrelButtonStore", storeUI, "");
+		ui.BuyMysteriousToolboxButtonStore = ButtonNode("BuyMysteriousToolboxButtonStore", storeUI, "");
 		ui.CollectedBarrelTextRefillUI = Label("CollectedBarrelTextRefillUI", refillUI);
-		ui.RefillTankButton = ButtonNode("RefillTankButton", refillUI, false);
-		ui.ShopBarrelButton = ButtonNode("ShopBarrelButton", refillUI, false);
-		ui.WatchAdForFreeRunButton = ButtonNode("WatchAdForFreeRunButton", refillUI, false);
-		ui.RefillPlayButton = ButtonNode("RefillPlayButton", refillUI, false);
+		ui.RefillTankButton = ButtonNode("RefillTankButton", refillUI, "Refill with a barrel");
+		ui.ShopBarrelButton = ButtonNode("ShopBarrelButton", refillUI, "Buy a barrel");
+		ui.WatchAdForFreeRunButton = ButtonNode("WatchAdForFreeRunButton", refillUI, "Watch an ad for a free run");
+		ui.RefillPlayButton = ButtonNode("RefillPlayButton", refillUI, "Play");
 		ui.PromotionUI = promotion;
 		ui.RewardsUI = rewardsUI;
 		ui.DailyGiftsUI = dailyGiftsUI;
 		ui.MainmenuUI = mainMenu;
 		ui.GamePausedUI = pausedUI;
-		ui.Rewards = new[] { "CoinsReward", "GasCanReward", "UpgradeTokenReward", "HeadStartReward", "BarrelReward" }.Select(name => ButtonNode(name, rewardsUI, true)).ToArray();
+		ui.Rewards = new[] { "CoinsReward", "GasCanReward", "UpgradeTokenReward", "HeadStartReward", "BarrelReward" }.Select(name => Label(name, rewardsUI).gameObject).ToArray();
 		ui.SavingIndicator = Node("SavingIndicator", playerStatUI);
 		ui.LoadingIndicator = Node("LoadingIndicator", playerStatUI);
 		ui.ShopIndicator = shopIndicator;
@@ -264,10 +264,10 @@ public static class Scenes
 		ui.PlayerStatUpgradeToken = Label("PlayerStatUpgradeToken", playerStatUI);
 		ui.PlayerStatHeadStart = Label("PlayerStatHeadStart", playerStatUI);
 		ui.PlayerStatBarrel = Label("PlayerStatBarrel", playerStatUI);
-		ui.SaveButton = ButtonNode("SaveButton", playerStatUI, false).GetComponent<Button>();
-		ui.LoadButton = ButtonNode("LoadButton", playerStatUI, false).GetComponent<Button>();
-		ui.AchievementsButton = ButtonNode("AchievementsButton", playerStatUI, false).GetComponent<Button>();
-		ui.LeaderboardButton = ButtonNode("LeaderboardButton", playerStatUI, false).GetComponent<Button>();
+		ui.SaveButton = ButtonNode("SaveButton", playerStatUI, null).GetComponent<Button>();
+		ui.LoadButton = ButtonNode("LoadButton", playerStatUI, null).GetComponent<Button>();
+		ui.AchievementsButton = ButtonNode("AchievementsButton", playerStatUI, null).GetComponent<Button>();
+		ui.LeaderboardButton = ButtonNode("LeaderboardButton", playerStatUI, null).GetComponent<Button>();
 
 		SceneTouchDetector touch = Node("SceneTouchDetector", null).AddComponent<SceneTouchDetector>();
 		touch.UpgradesUI = upgradesUI;
@@ -365,13 +365,14 @@ public static class Scenes
 		return Node(name, parent).AddComponent<Text>();
 	}
 
-	static GameObject ButtonNode(string name, GameObject parent, bool labelled)
+	// A button, with a label where one is given; the scripts write the empty ones.
+	static GameObject ButtonNode(string name, GameObject parent, string label)
 	{
 		GameObject button = Node(name, parent);
 		button.AddComponent<Button>();
-		if (labelled)
+		if (label != null)
 		{
-			button.AddComponent<Text>();
+			button.AddComponent<Text>().text = label;
 		}
 		return button;
 	}
