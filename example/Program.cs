@@ -7,9 +7,10 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
-		if (!args.Contains("--offline") && !Responder.Start())
+		Responder.UseThisMachine();
+		if (!args.Contains("--offline"))
 		{
-			Console.Error.WriteLine("http_proxy is not set: the web responder is not started and the game stays offline");
+			Responder.Start();
 		}
 		Host host = new Host();
 		string line;

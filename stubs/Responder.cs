@@ -12,6 +12,15 @@ public static class Responder
 	const string Site = "google.com";
 	static TcpListener listener;
 
+	// Points the http_proxy setting at this machine where nothing set it, so no request can leave it.
+	public static void UseThisMachine()
+	{
+		if (Environment.GetEnvironmentVariable("http_proxy") == null)
+		{
+			Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:38642");
+		}
+	}
+
 	public static bool Start()
 	{
 		string proxy = Environment.GetEnvironmentVariable("http_proxy") ?? Environment.GetEnvironmentVariable("HTTP_PROXY");

@@ -16,10 +16,7 @@ public abstract class GameTest : IDisposable
 
 	static GameTest()
 	{
-		if (Environment.GetEnvironmentVariable("http_proxy") == null)
-		{
-			Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:38642");
-		}
+		Responder.UseThisMachine();
 		Responder.Start();
 	}
 
