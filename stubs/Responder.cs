@@ -21,18 +21,17 @@ public static class Responder
 		}
 	}
 
-	public static bool Start()
+	// Listens on the port of the http_proxy setting.
+	public static void Start()
 	{
-		string proxy = Environment.GetEnvironmentVariable("http_proxy") ?? Environment.GetEnvironmentVariable("HTTP_PROXY");
-		if (listener != null || proxy == null)
+		if (listener != null)
 		{
-			return listener != null;
+			return;
 		}
-		listener = new TcpListener(IPAddress.Loopback, new Uri(proxy).Port);
+		listener = new TcpListener(IPAddress.Loopback, new Uri(Environment.GetEnvironmentVariable("http_proxy")).Port);
 		listener.Start();
 		TcpListener serving = listener;
 		new Thread(() => Serve(serving)) { IsBackground = true }.Start();
-		return true;
 	}
 
 	public static void Stop()
