@@ -9,9 +9,10 @@ using UnityEngine.UI;
 
 public class Host
 {
-	public Host(int seed = 1)
+	// The random numbers start from the same seed each time, so a command script plays the same way.
+	public Host()
 	{
-		Engine.Reset(seed);
+		Engine.Reset(1);
 		Screen.width = 1280;
 		Screen.height = 720;
 		SystemInfo.deviceType = DeviceType.Desktop;

@@ -3,7 +3,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using State = GameController.GameState;
 
 public class MenuTests : GameTest
 {
