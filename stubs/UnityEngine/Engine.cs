@@ -222,17 +222,9 @@ namespace UnityEngine
 			loading = true;
 			builders[index]();
 			loading = false;
-			List<GameObject> created = new List<GameObject>();
-			foreach (GameObject root in sceneRoots)
+			foreach (GameObject root in sceneRoots.ToArray())
 			{
-				Collect(root, created);
-			}
-			foreach (GameObject go in created)
-			{
-				if (go.activeInHierarchy)
-				{
-					Wake(go);
-				}
+				WakeActive(root);
 			}
 		}
 
@@ -253,6 +245,18 @@ namespace UnityEngine
 			List<GameObject> all = new List<GameObject>();
 			Collect(root, all);
 			return all;
+		}
+
+		// Wakes every object of the tree that is active.
+		static void WakeActive(GameObject root)
+		{
+			foreach (GameObject go in Objects(root))
+			{
+				if (go.activeInHierarchy)
+				{
+					Wake(go);
+				}
+			}
 		}
 
 		// Awake the first time an object is active, then OnEnable each time it becomes active.
@@ -281,21 +285,19 @@ namespace UnityEngine
 			{
 				return;
 			}
+			if (nowActive)
+			{
+				WakeActive(go);
+				return;
+			}
 			foreach (GameObject each in Objects(go))
 			{
-				if (nowActive && each.activeInHierarchy)
+				foreach (Coroutine routine in coroutines.ToArray())
 				{
-					Wake(each);
-				}
-				else if (!nowActive)
-				{
-					foreach (Coroutine routine in coroutines.ToArray())
+					if (routine.owner.gameObject == each)
 					{
-						if (routine.owner.gameObject == each)
-						{
-							routine.stopped = true;
-							coroutines.Remove(routine);
-						}
+						routine.stopped = true;
+						coroutines.Remove(routine);
 					}
 				}
 			}
@@ -318,16 +320,7 @@ namespace UnityEngine
 					}
 				}
 			}
-			if (copy.activeInHierarchy)
-			{
-				foreach (GameObject go in Objects(copy))
-				{
-					if (go.activeInHierarchy)
-					{
-						Wake(go);
-					}
-				}
-			}
+			WakeActive(copy);
 			return copy;
 		}
 
