@@ -41,6 +41,9 @@ public class Host
 		case "press":
 			Press(words[1], words.Length > 2 ? int.Parse(words[2], CultureInfo.InvariantCulture) : 0);
 			break;
+		case "closead":
+			Heyzap.HZIncentivizedAd.NextResult = "incentivized_result_incomplete";
+			break;
 		case "show":
 			Console.Write(Show());
 			break;
@@ -88,9 +91,15 @@ public class Host
 		Input.touches = new Touch[0];
 	}
 
-	// As a button's onClick does: the public method of that name on the loaded script that has it.
+	// As a button's onClick does: the public method of that name on the loaded script that has it, unless the
+	// scene's button for it is hidden or disabled.
 	public void Press(string name, int number)
 	{
+		if (Scenes.Buttons.TryGetValue((name, number), out GameObject button) && !(button.activeInHierarchy && button.GetComponent<Button>().interactable))
+		{
+			Console.WriteLine(button.name + " is " + (button.activeInHierarchy ? "disabled" : "hidden") + ": " + name + " is not called");
+			return;
+		}
 		foreach (MonoBehaviour script in Engine.Behaviours(false))
 		{
 			MethodInfo method = script.GetType().GetMethod(name, BindingFlags.Public | BindingFlags.Instance);

@@ -1,5 +1,6 @@
 // Starts the game and reads commands from standard input, one a line (see README.md). With --offline the
-// local web responder is not started, so the game's connection check fails and it stays signed out.
+// local web responder is not started, so the game's connection check fails and it stays signed out, and no
+// rewarded ad is ready.
 using System;
 using System.Linq;
 
@@ -8,7 +9,8 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		Responder.UseThisMachine();
-		if (!args.Contains("--offline"))
+		Heyzap.HZIncentivizedAd.Offline = args.Contains("--offline");
+		if (!Heyzap.HZIncentivizedAd.Offline)
 		{
 			Responder.Start();
 		}

@@ -25,6 +25,9 @@ public static class Scenes
 	// The UI panels and overlays that `show` names when they are active.
 	public static readonly List<GameObject> Panels = new List<GameObject>();
 
+	// The script-controlled buttons by the method (and int) that their onClick calls.
+	public static readonly Dictionary<(string method, int number), GameObject> Buttons = new Dictionary<(string, int), GameObject>();
+
 	public static void BuildStartup()
 	{
 		GameObject startup = Node("StartupController", null);
@@ -66,6 +69,7 @@ public static class Scenes
 	public static void BuildGame()
 	{
 		Panels.Clear();
+		Buttons.Clear();
 		Node("EventSystem", null).AddComponent<EventSystem>();
 
 		// Camera: the menu view, then the run view at IsometricCameraPoint.
@@ -157,16 +161,16 @@ public static class Scenes
 		game.ResumeUI = resumeUI;
 		game.RateUI = rateUI;
 		game.PlayerContainer = container;
-		game.HeadStartButton = ButtonNode("HeadStartButton", running, "Head start");
-		game.GetAGasCanButton = ButtonNode("GetAGasCanButton", mainMenu, "Watch an ad for a gas can");
-		game.ContinueWithAdButton = ButtonNode("ContinueWithAdButton", continueUI, "Continue after an ad");
-		game.ContinueWithGasCanButton = ButtonNode("ContinueWithGasCanButton", continueUI, "Continue for gas cans");
-		game.DoubleCoinButton = ButtonNode("DoubleCoinButton", canvas, "Double the coins after an ad");
+		game.HeadStartButton = ButtonNode("HeadStartButton", running, "Head start", "EnableHeadStart");
+		game.GetAGasCanButton = ButtonNode("GetAGasCanButton", mainMenu, "Watch an ad for a gas can", "ShowRewardedAd", 3);
+		game.ContinueWithAdButton = ButtonNode("ContinueWithAdButton", continueUI, "Continue after an ad", "ShowRewardedAd", 0);
+		game.ContinueWithGasCanButton = ButtonNode("ContinueWithGasCanButton", continueUI, "Continue for gas cans", "ContinueGameGasCan");
+		game.DoubleCoinButton = ButtonNode("DoubleCoinButton", canvas, "Double the coins after an ad", "ShowRewardedAd", 1);
 		game.DoubleCoinButton.SetActive(false);
 		game.RateButton = ButtonNode("RateButton", gameOverUI, "Rate");
 		game.ShareButton = ButtonNode("ShareButton", gameOverUI, "Share");
 		game.GameInstructionsControl = Panel("GameInstructionsControl", running);
-		game.GameInstructionsHeadstart = Panel("GameInstructionsHeadstart", running);
+		game.GameInstructionsHeadstart = Panel("GameInstructionsHeadstart", game.HeadStartButton);
 		playerController.TutorialInstructions = game.GameInstructionsControl;
 		game.ScoreText = Label("ScoreText", running);
 		game.CoinText = Label("CoinText", running);
@@ -209,19 +213,19 @@ public static class Scenes
 		ui.CarUnlockGasCanCostText = Label("CarUnlockGasCanCostText", garage);
 		ui.CollectedCoinsTextCarSelection = Label("CollectedCoinsTextCarSelection", garage);
 		ui.CollectedGasCanText = Label("CollectedGasCanText", garage);
-		ui.LoadPreviousCarButton = ButtonNode("LoadPreviousCarButton", garage, "<");
-		ui.LoadNextCarButton = ButtonNode("LoadNextCarButton", garage, ">");
+		ui.LoadPreviousCarButton = ButtonNode("LoadPreviousCarButton", garage, "<", "ShowPreviousCar");
+		ui.LoadNextCarButton = ButtonNode("LoadNextCarButton", garage, ">", "ShowNextCar");
 		ui.DriveCarButton = ButtonNode("DriveCarButton", garage, "Drive");
 		ui.UnlockCarButton = ButtonNode("UnlockCarButton", garage, "Unlock");
-		ui.BuyCarWithCoinButton = ButtonNode("BuyCarWithCoinButton", garage, "");
-		ui.BuyCarWithGasCanButton = ButtonNode("BuyCarWithGasCanButton", garage, "");
+		ui.BuyCarWithCoinButton = ButtonNode("BuyCarWithCoinButton", garage, "", "UnlockCarWithCoin");
+		ui.BuyCarWithGasCanButton = ButtonNode("BuyCarWithGasCanButton", garage, "", "UnlockCarWithGasCan");
 		ui.BuyUICoinsText = Label("BuyUICoinsText", garage);
 		ui.BuyUIGasCanText = Label("BuyUIGasCanText", garage);
 		ui.ShopIndicatorUI = Node("ShopIndicatorUI", garage);
 		ui.UpgradeUIButton = ButtonNode("UpgradeUIButton", garage, null);
-		ui.UpgradeShieldButton = ButtonNode("UpgradeShieldButton", garage, null);
-		ui.UpgradeMagnetButton = ButtonNode("UpgradeMagnetButton", garage, null);
-		ui.UpgradeScoreMultiplierButton = ButtonNode("UpgradeScoreMultiplierButton", garage, null);
+		ui.UpgradeShieldButton = ButtonNode("UpgradeShieldButton", garage, null, "UpgradeShield");
+		ui.UpgradeMagnetButton = ButtonNode("UpgradeMagnetButton", garage, null, "UpgradeMagnet");
+		ui.UpgradeScoreMultiplierButton = ButtonNode("UpgradeScoreMultiplierButton", garage, null, "UpgradeSocerMultiplier");
 		ui.ShieldStar = Nodes("ShieldStar{0}", 1, 4, garage);
 		ui.MagnetStar = Nodes("MagnetStar{0}", 1, 4, garage);
 		ui.ScoreboostStar = Nodes("ScoreboostStar{0}", 1, 4, garage);
@@ -238,13 +242,13 @@ public static class Scenes
 		ui.CollectedCoinsTextStore = Label("CollectedCoinsTextStore", storeUI);
 		ui.CollectedHeadstartText = Label("CollectedHeadstartText", storeUI);
 		ui.CollectedBarrelText = Label("CollectedBarrelText", storeUI);
-		ui.BuyHeadStartButtonStore = ButtonNode("BuyHeadStartButtonStore", storeUI, "");
-		ui.BuyBarrelButtonStore = ButtonNode("BuyBarrelButtonStore", storeUI, "");
-		ui.BuyMysteriousToolboxButtonStore = ButtonNode("BuyMysteriousToolboxButtonStore", storeUI, "");
+		ui.BuyHeadStartButtonStore = ButtonNode("BuyHeadStartButtonStore", storeUI, "", "BuyHeadStart");
+		ui.BuyBarrelButtonStore = ButtonNode("BuyBarrelButtonStore", storeUI, "", "BuyBarrel");
+		ui.BuyMysteriousToolboxButtonStore = ButtonNode("BuyMysteriousToolboxButtonStore", storeUI, "", "BuyMysteriousToolbox");
 		ui.CollectedBarrelTextRefillUI = Label("CollectedBarrelTextRefillUI", refillUI);
-		ui.RefillTankButton = ButtonNode("RefillTankButton", refillUI, "Refill with a barrel");
+		ui.RefillTankButton = ButtonNode("RefillTankButton", refillUI, "Refill with a barrel", "RefillGasTank");
 		ui.ShopBarrelButton = ButtonNode("ShopBarrelButton", refillUI, "Buy a barrel");
-		ui.WatchAdForFreeRunButton = ButtonNode("WatchAdForFreeRunButton", refillUI, "Watch an ad for a free run");
+		ui.WatchAdForFreeRunButton = ButtonNode("WatchAdForFreeRunButton", refillUI, "Watch an ad for a free run", "ShowRewardedAd", 2);
 		ui.RefillPlayButton = ButtonNode("RefillPlayButton", refillUI, "Play");
 		ui.PromotionUI = promotion;
 		ui.RewardsUI = rewardsUI;
@@ -264,10 +268,10 @@ public static class Scenes
 		ui.PlayerStatUpgradeToken = Label("PlayerStatUpgradeToken", playerStatUI);
 		ui.PlayerStatHeadStart = Label("PlayerStatHeadStart", playerStatUI);
 		ui.PlayerStatBarrel = Label("PlayerStatBarrel", playerStatUI);
-		ui.SaveButton = ButtonNode("SaveButton", playerStatUI, null).GetComponent<Button>();
-		ui.LoadButton = ButtonNode("LoadButton", playerStatUI, null).GetComponent<Button>();
-		ui.AchievementsButton = ButtonNode("AchievementsButton", playerStatUI, null).GetComponent<Button>();
-		ui.LeaderboardButton = ButtonNode("LeaderboardButton", playerStatUI, null).GetComponent<Button>();
+		ui.SaveButton = ButtonNode("SaveButton", playerStatUI, null, "SaveGame").GetComponent<Button>();
+		ui.LoadButton = ButtonNode("LoadButton", playerStatUI, null, "LoadGame").GetComponent<Button>();
+		ui.AchievementsButton = ButtonNode("AchievementsButton", playerStatUI, null, "OpenAchievements").GetComponent<Button>();
+		ui.LeaderboardButton = ButtonNode("LeaderboardButton", playerStatUI, null, "OpenLeaderboards").GetComponent<Button>();
 
 		SceneTouchDetector touch = Node("SceneTouchDetector", null).AddComponent<SceneTouchDetector>();
 		touch.UpgradesUI = upgradesUI;
@@ -365,10 +369,15 @@ public static class Scenes
 		return Node(name, parent).AddComponent<Text>();
 	}
 
-	// A button, with a label where one is given; the scripts write the empty ones.
-	static GameObject ButtonNode(string name, GameObject parent, string label)
+	// A button, with a label where one is given; the scripts write the empty ones. onClick names the method
+	// that the button calls where a script hides or disables it.
+	static GameObject ButtonNode(string name, GameObject parent, string label, string onClick = null, int number = 0)
 	{
 		GameObject button = Node(name, parent);
+		if (onClick != null)
+		{
+			Buttons[(onClick, number)] = button;
+		}
 		button.AddComponent<Button>();
 		if (label != null)
 		{

@@ -1,5 +1,6 @@
 // Stand-in for the Heyzap rewarded-ad SDK: no ad network is reached. Fetch makes an ad ready, Show plays it
-// at once and tells the display listener how it ended; the ad is then used up until the next Fetch.
+// at once and tells the display listener how it ended; the ad is then used up until the next Fetch. Offline,
+// as on a phone without a connection, Fetch gives no ad.
 using System;
 
 namespace Heyzap
@@ -23,12 +24,14 @@ namespace Heyzap
 		static bool ready;
 		static AdDisplayListener listener;
 
-		// A test's own call may set how the next ad ends: "incentivized_result_incomplete" or "failed".
+		// A test's own call, or the player closing the ad early, sets how the next ad ends:
+		// "incentivized_result_incomplete" or "failed".
 		public static string NextResult;
+		public static bool Offline;
 
 		public static void Fetch()
 		{
-			ready = true;
+			ready = !Offline;
 		}
 
 		public static bool IsAvailable()

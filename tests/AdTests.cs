@@ -102,6 +102,7 @@ public class AdTests : GameTest
 	public void AGiftAdGivesAGasCan()
 	{
 		LaunchToMenu();
+		Host.Wait(3f);
 		Press("ShowRewardedAd", 3);
 		Assert.Equal(6, Data.CollectedGasCan);
 		Assert.True(Active("PromotionUI") && Active("GasCanReward"));
@@ -109,18 +110,20 @@ public class AdTests : GameTest
 	}
 
 	[Fact]
-	public void AnAdThatDoesNotFinishEndsTheRunOrReturnsToTheMenuAndAnotherIsFetched()
+	public void AClosedAdEndsTheRunAndAFailedOneReturnsToTheMenuAndAnotherIsFetched()
 	{
 		LaunchToMenu();
 		Play();
 		Quiet();
 		Spawn(1, 0, 0f, 3f);
 		Host.Wait(1f);
-		HZIncentivizedAd.NextResult = "incentivized_result_incomplete";
+		Host.Run("closead");
 		Press("ShowRewardedAd", 0);
 		Assert.Equal(State.gameOver, CurrentState);
 		Assert.True(HZIncentivizedAd.IsAvailable());
 
+		Press("GoToMainMenu");
+		Host.Wait(3f);
 		HZIncentivizedAd.NextResult = "failed";
 		Press("ShowRewardedAd", 3);
 		Assert.Equal(State.mainMenu, CurrentState);

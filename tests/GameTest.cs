@@ -23,6 +23,7 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		File.Delete(Prefs);
+		Heyzap.HZIncentivizedAd.Offline = false;
 	}
 
 	public void Dispose()

@@ -104,6 +104,20 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
+	public void AHiddenOrDisabledButtonRefusesItsPressAndChangesNothing()
+	{
+		LaunchToMenu();
+		ClickOn("3DGarrageButton");
+		Assert.Equal("LoadPreviousCarButton is hidden: ShowPreviousCar is not called\n", Printed(() => Press("ShowPreviousCar")));
+		Assert.True(Active("CarName0"));
+
+		Data.AddUpgradeToken(-9);
+		Press("UpdateCarUpgradeUI");
+		Assert.Equal("UpgradeShieldButton is disabled: UpgradeShield is not called\n", Printed(() => Press("UpgradeShield")));
+		Assert.Equal(new[] { 0, 1 }, new[] { Data.ShieldLevel[0], Data.CollectedUpgradeToken });
+	}
+
+	[Fact]
 	public void UpgradesRaiseTheCurrentCarsLevelsToFourForTheirTokenCosts()
 	{
 		LaunchToMenu();
@@ -122,6 +136,7 @@ public class MenuTests : GameTest
 		Assert.False(Find("UpgradeShieldButton").GetComponent<Button>().interactable);
 
 		Data.AddUpgradeToken(100);
+		Press("UpdateCarUpgradeUI");
 		for (int press = 0; press < 3; press++)
 		{
 			Press("UpgradeShield");

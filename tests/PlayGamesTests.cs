@@ -105,12 +105,14 @@ public class PlayGamesTests : GameTest
 		LaunchToMenu();
 		Data.UnlockCar(1);
 		Data.AddUpgradeToken(100);
+		ClickOn("3DGarrageButton");
 		for (int level = 0; level < 4; level++)
 		{
 			Press("UpgradeShield");
 			Press("UpgradeMagnet");
 			Press("UpgradeSocerMultiplier");
 		}
+		Press("GoToMainMenu");
 		string printed = Printed(() =>
 		{
 			ClickOn("3DCar1Button");
@@ -135,6 +137,7 @@ public class PlayGamesTests : GameTest
 	{
 		LaunchToMenu();
 		Data.AddCoin(-500);
+		Press("OpenPlayerStatUI");
 		Assert.Contains("Leaderboard " + Board, Printed(() => Press("OpenLeaderboards")));
 		Assert.Contains("achievement_20: locked, 1 steps", Printed(() => Press("OpenAchievements")));
 
@@ -147,12 +150,13 @@ public class PlayGamesTests : GameTest
 	public void SaveThenLoadBringsTheSavedProgressBack()
 	{
 		LaunchToMenu();
+		Press("OpenPlayerStatUI");
 		Press("LoadGame");
 		Assert.Equal(3000, Data.CollectedCoins);
 
 		Data.UnlockCar(2);
 		Data.SetCurrentCar(2);
-		Press("UpgradeMagnet");
+		Data.UpgradeMagnetLevel();
 		Data.AddTopScore(1234, Data.CurrentPlayerID);
 		Press("SaveGame");
 		string saved = Data.GetSavedGameDataString();
@@ -190,11 +194,8 @@ public class PlayGamesTests : GameTest
 			Press("SignOutCall");
 			Press("OpenPlayerStatUI");
 			Assert.False(Find("SaveButton").GetComponent<Button>().interactable || Find("AchievementsButton").GetComponent<Button>().interactable);
-			Data.AddCoin(-1000);
-			Press("LoadGame");
-			Assert.Equal(2000, Data.CollectedCoins);
 		});
-		Press("LoadGame");
+		Press("OpenPlayerStatUI");
 		Assert.True(Social.localUser.authenticated);
 		Assert.True(Find("SaveButton").GetComponent<Button>().interactable);
 	}

@@ -168,6 +168,7 @@ public class RunTests : GameTest
 	{
 		LaunchToMenu();
 		Data.AddUpgradeToken(20);
+		ClickOn("3DGarrageButton");
 		for (int level = 0; level < 4; level++)
 		{
 			Press("UpgradeSocerMultiplier");
@@ -213,6 +214,7 @@ public class RunTests : GameTest
 	{
 		LaunchToMenu();
 		Data.AddUpgradeToken(20);
+		ClickOn("3DGarrageButton");
 		for (int level = 0; level < 4; level++)
 		{
 			Press("UpgradeShield");
@@ -283,8 +285,9 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void ACrashOffersContinuesForOneTwoAndFourCansThatClearNearbyCars()
+	public void OfflineACrashOffersContinuesForOneTwoAndFourCansThatClearNearbyCars()
 	{
+		Heyzap.HZIncentivizedAd.Offline = true;
 		LaunchToMenu();
 		Data.AddGasCan(5);
 		Play();
@@ -298,7 +301,8 @@ public class RunTests : GameTest
 			Assert.True(Player.SmokeAtCrash.activeSelf);
 			Assert.False(Player.TailSmoke.activeSelf);
 			Host.Wait(0.5f);
-			Assert.True(Active("ContinueUI"));
+			Assert.True(Active("ContinueWithGasCanButton") && !Active("ContinueWithAdButton"));
+			Assert.Equal(cost.ToString(), TextOf("ContinueCostGasCan"));
 			GameObject near = Spawn(1, 0, Scenes.Lane, 5f);
 			GameObject far = Spawn(1, 0, -Scenes.Lane, 30f);
 			int cans = Data.CollectedGasCan;
