@@ -1,8 +1,11 @@
 // Stand-in for the Google Play Games plug-in and its service: no Google server is reached. One local player
-// signs in, whose id is the setting GPGS_PLAYER_ID; leaderboards, achievements and saved games are kept in
-// memory by the platform instance for the process. The boards and the picker are printed, not shown.
+// signs in, whose id is the setting GPGS_PLAYER_ID. Each player's leaderboard bests, achievements and saved
+// games are kept, as the service keeps them, in one file (the setting PLAYGAMES_PATH, playgames.txt in the
+// working folder by default), read when the platform is set up and written on each change. The boards and
+// the picker are printed, not shown.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.SavedGame;
 using UnityEngine;
@@ -113,17 +116,57 @@ namespace GooglePlayGames
 	{
 		public static string LocalPlayerId = Environment.GetEnvironmentVariable("GPGS_PLAYER_ID") ?? "local-player";
 		public static bool DebugLogEnabled;
+		public static string Path = Environment.GetEnvironmentVariable("PLAYGAMES_PATH") ?? "playgames.txt";
 
 		readonly PlayGamesClientConfiguration configuration;
 		readonly LocalUser user = new LocalUser();
 		readonly Dictionary<(string board, string player), long> bestScores = new Dictionary<(string, string), long>();
-		readonly Dictionary<string, Achievement> achievements = new Dictionary<string, Achievement>();
+		readonly Dictionary<(string player, string id), Achievement> achievements = new Dictionary<(string, string), Achievement>();
+		readonly Dictionary<(string player, string name), byte[]> games = new Dictionary<(string, string), byte[]>();
 		readonly SavedGameClient savedGames;
 
 		PlayGamesPlatform(PlayGamesClientConfiguration configuration)
 		{
 			this.configuration = configuration;
-			savedGames = new SavedGameClient(user);
+			savedGames = new SavedGameClient(this);
+			if (!File.Exists(Path))
+			{
+				return;
+			}
+			foreach (string line in File.ReadAllLines(Path))
+			{
+				string[] parts = line.Split('\t');
+				switch (parts[0])
+				{
+				case "score":
+					bestScores[(parts[2], parts[1])] = long.Parse(parts[3]);
+					break;
+				case "achievement":
+					achievements[(parts[1], parts[2])] = new Achievement { IsUnlocked = parts[3] == "1", CurrentSteps = int.Parse(parts[4]) };
+					break;
+				case "game":
+					games[(parts[1], parts[2])] = Convert.FromBase64String(parts[3]);
+					break;
+				}
+			}
+		}
+
+		void Save()
+		{
+			List<string> lines = new List<string>();
+			foreach (KeyValuePair<(string board, string player), long> entry in bestScores)
+			{
+				lines.Add("score\t" + entry.Key.player + "\t" + entry.Key.board + "\t" + entry.Value);
+			}
+			foreach (KeyValuePair<(string player, string id), Achievement> entry in achievements)
+			{
+				lines.Add("achievement\t" + entry.Key.player + "\t" + entry.Key.id + "\t" + (entry.Value.IsUnlocked ? "1" : "0") + "\t" + entry.Value.CurrentSteps);
+			}
+			foreach (KeyValuePair<(string player, string name), byte[]> entry in games)
+			{
+				lines.Add("game\t" + entry.Key.player + "\t" + entry.Key.name + "\t" + Convert.ToBase64String(entry.Value));
+			}
+			File.WriteAllLines(Path, lines);
 		}
 
 		public static PlayGamesPlatform Instance { get; private set; }
@@ -159,6 +202,7 @@ namespace GooglePlayGames
 			{
 				bestScores.TryGetValue((board, user.id), out long best);
 				bestScores[(board, user.id)] = Math.Max(best, score);
+				Save();
 				Debug("score " + score + " reported to " + board);
 			}
 			callback(user.authenticated);
@@ -166,10 +210,10 @@ namespace GooglePlayGames
 
 		public Achievement GetAchievement(string achievementId)
 		{
-			if (!achievements.TryGetValue(achievementId, out Achievement achievement))
+			if (!achievements.TryGetValue((LocalPlayerId, achievementId), out Achievement achievement))
 			{
 				achievement = new Achievement();
-				achievements[achievementId] = achievement;
+				achievements[(LocalPlayerId, achievementId)] = achievement;
 			}
 			return achievement;
 		}
@@ -179,6 +223,7 @@ namespace GooglePlayGames
 			if (user.authenticated && progress >= 100.0)
 			{
 				GetAchievement(achievementID).IsUnlocked = true;
+				Save();
 				Debug("achievement " + achievementID + " unlocked");
 			}
 			callback(user.authenticated);
@@ -189,6 +234,7 @@ namespace GooglePlayGames
 			if (user.authenticated)
 			{
 				GetAchievement(achievementId).CurrentSteps += steps;
+				Save();
 				Debug("achievement " + achievementId + " +" + steps + " steps");
 			}
 			callback(user.authenticated);
@@ -209,9 +255,12 @@ namespace GooglePlayGames
 		public void ShowAchievementsUI()
 		{
 			Console.WriteLine("Achievements:");
-			foreach (KeyValuePair<string, Achievement> entry in achievements)
+			foreach (KeyValuePair<(string player, string id), Achievement> entry in achievements)
 			{
-				Console.WriteLine("  " + entry.Key + ": " + (entry.Value.IsUnlocked ? "unlocked" : "locked") + ", " + entry.Value.CurrentSteps + " steps");
+				if (entry.Key.player == LocalPlayerId)
+				{
+					Console.WriteLine("  " + entry.Key.id + ": " + (entry.Value.IsUnlocked ? "unlocked" : "locked") + ", " + entry.Value.CurrentSteps + " steps");
+				}
 			}
 		}
 
@@ -260,23 +309,27 @@ namespace GooglePlayGames
 			public string Filename { get; set; }
 		}
 
-		// Saved games by name; the picker selects the first one there is, else it reports itself closed.
+		// The player's saved games by name; the picker selects the first one there is, else it reports itself closed.
 		class SavedGameClient : ISavedGameClient
 		{
+			readonly PlayGamesPlatform platform;
 			readonly LocalUser user;
-			readonly Dictionary<string, byte[]> games = new Dictionary<string, byte[]>();
 
-			public SavedGameClient(LocalUser user)
+			public SavedGameClient(PlayGamesPlatform platform)
 			{
-				this.user = user;
+				this.platform = platform;
+				user = platform.user;
 			}
 
 			public void ShowSelectSavedGameUI(string uiTitle, uint maxDisplayedSavedGames, bool showCreateSaveUI, bool showDeleteSaveUI, Action<SelectUIStatus, ISavedGameMetadata> callback)
 			{
-				foreach (string name in games.Keys)
+				foreach ((string player, string name) in platform.games.Keys)
 				{
-					callback(SelectUIStatus.SavedGameSelected, new Metadata { Filename = name });
-					return;
+					if (player == LocalPlayerId)
+					{
+						callback(SelectUIStatus.SavedGameSelected, new Metadata { Filename = name });
+						return;
+					}
 				}
 				callback(SelectUIStatus.UserClosedUI, null);
 			}
@@ -295,13 +348,14 @@ namespace GooglePlayGames
 
 			public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
 			{
-				games.TryGetValue(metadata.Filename, out byte[] data);
+				platform.games.TryGetValue((LocalPlayerId, metadata.Filename), out byte[] data);
 				completedCallback(SavedGameRequestStatus.Success, data ?? new byte[0]);
 			}
 
 			public void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
 			{
-				games[metadata.Filename] = (byte[])updatedBinaryData.Clone();
+				platform.games[(LocalPlayerId, metadata.Filename)] = (byte[])updatedBinaryData.Clone();
+				platform.Save();
 				PlayGamesPlatform.Debug("saved game " + metadata.Filename + " committed");
 				callback(SavedGameRequestStatus.Success, metadata);
 			}

@@ -7,11 +7,12 @@ using State = GameController.GameState;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Starts the game as the example does, each test with its own PlayerPrefs file.
+// Starts the game as the example does, each test with its own PlayerPrefs file and Play Games service file.
 public abstract class GameTest : IDisposable
 {
 	public const float LeftX = 320f, RightX = 960f, LaneY = 360f;
 	protected readonly string Prefs = Path.GetTempFileName();
+	readonly string playGames = Path.GetTempFileName();
 	protected Host Host;
 
 	static GameTest()
@@ -23,12 +24,14 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		File.Delete(Prefs);
+		File.Delete(playGames);
 		Heyzap.HZIncentivizedAd.Offline = false;
 	}
 
 	public void Dispose()
 	{
 		File.Delete(Prefs);
+		File.Delete(playGames);
 		Assert.Equal(0, Engine.Errors);
 	}
 
@@ -40,6 +43,7 @@ public abstract class GameTest : IDisposable
 	protected void Launch()
 	{
 		PlayerPrefs.Path = Prefs;
+		GooglePlayGames.PlayGamesPlatform.Path = playGames;
 		Host = new Host();
 		Host.Wait(2f);
 	}

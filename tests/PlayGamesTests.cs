@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
 using UnityEngine;
@@ -177,6 +178,30 @@ public class PlayGamesTests : GameTest
 		Assert.Equal(1, Data.MagnetLevel[2]);
 		Assert.Equal("1234", TextOf("PlayerStatTopScore"));
 		Assert.False(Active("SavingIndicator") || Active("LoadingIndicator"));
+	}
+
+	[Fact]
+	public void AStartWithNewLocalDataTakesTheServicesBestAndLoadsTheSavedGame()
+	{
+		LaunchToMenu();
+		Play();
+		Quiet();
+		Host.Wait(2f);
+		Spawn(1, 0, 0f, 3f);
+		WaitFor(() => CurrentState == State.gameOver);
+		int best = GameController.CurrentScore;
+		Data.AddCoin(-500);
+		Press("OpenPlayerStatUI");
+		Press("SaveGame");
+
+		File.Delete(Prefs);
+		LaunchToMenu();
+		Assert.True(Social.localUser.authenticated);
+		Assert.Equal(new[] { best, 3000 }, new[] { Data.TopScore, Data.CollectedCoins });
+		Press("OpenPlayerStatUI");
+		Press("LoadGame");
+		Assert.Equal(2500, Data.CollectedCoins);
+		Assert.Equal(best.ToString(), TextOf("PlayerStatTopScore"));
 	}
 
 	[Fact]
