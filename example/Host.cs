@@ -95,11 +95,6 @@ public class Host
 	// scene's button for it is hidden or disabled.
 	public void Press(string name, int number)
 	{
-		if (Scenes.Buttons.TryGetValue((name, number), out GameObject button) && !(button.activeInHierarchy && button.GetComponent<Button>().interactable))
-		{
-			Console.WriteLine(button.name + " is " + (button.activeInHierarchy ? "disabled" : "hidden") + ": " + name + " is not called");
-			return;
-		}
 		foreach (MonoBehaviour script in Engine.Behaviours(false))
 		{
 			MethodInfo method = script.GetType().GetMethod(name, BindingFlags.Public | BindingFlags.Instance);
@@ -108,6 +103,13 @@ public class Host
 				continue;
 			}
 			ParameterInfo[] parameters = method.GetParameters();
+			// The int counts only for a method that takes one.
+			number = parameters.Length == 0 ? 0 : number;
+			if (Scenes.Buttons.TryGetValue((name, number), out GameObject button) && !(button.activeInHierarchy && button.GetComponent<Button>().interactable))
+			{
+				Console.WriteLine(button.name + " is " + (button.activeInHierarchy ? "disabled" : "hidden") + ": " + name + " is not called");
+				return;
+			}
 			Engine.Call(script, method, parameters.Length == 0 ? null : new object[] { number });
 			return;
 		}
