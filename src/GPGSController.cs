@@ -99,10 +99,11 @@ public class GPGSController : MonoBehaviour
 			LeaderboardCollection.Public,
 			LeaderboardTimeSpan.AllTime,
 			(LeaderboardScoreData data) => {
-				// The score value is truncated to int.
-				livescore = (int)data.PlayerScore.value;
+				// The score value is truncated to int. A player with no entry yet, or a failed load,
+				// has no PlayerScore and counts as the signed-in player with a score of 0.
+				livescore = data.PlayerScore == null ? 0 : (int)data.PlayerScore.value;
 				
-				liveplayerid = data.PlayerScore.userID;
+				liveplayerid = data.PlayerScore == null ? Social.localUser.id : data.PlayerScore.userID;
 			
 				// For the same player the higher score wins: a higher remote score is stored
 				// locally, otherwise the local best is posted. A different player has their local

@@ -457,6 +457,8 @@ public class GameController : MonoBehaviour {
 		ResumeUI.SetActive (false);
 		GameRunningUI.SetActive (true);
 		current_gamestate = GameState.gameRunning;
+		// The score and distance count on from here, not from before the pause or the crash.
+		scoremarktime=Time.time;
 		PathGenerator.current_pathgenerator.ActiveBlockSpeedControl ();
 		PickupGenerator.current_pickupgenerator.ActivePickupSpeedControl ();
 		ObstacleGenerator.current_obstaclegenerator.ActiveObstacleSpeedControl ();

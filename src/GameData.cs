@@ -439,9 +439,9 @@ public class GameData : MonoBehaviour {
 		if (ShieldLevel [CurrentCar] < 4) 
 		{
 			ShieldLevel [CurrentCar] += 1;
+			AddUpgradeToken (-UpgradeCosts[ShieldLevel[CurrentCar]]);
 		} 
 		PlayerPrefs.SetInt ("ShieldLevel" + CurrentCar + "", ShieldLevel[CurrentCar]);
-		AddUpgradeToken (-UpgradeCosts[ShieldLevel[CurrentCar]]);
 		UIController.current_uicontroller.UpdateCarUpgradeUI();
 	}
 
@@ -451,9 +451,9 @@ public class GameData : MonoBehaviour {
 		if (MagnetLevel [CurrentCar] < 4) 
 		{
 			MagnetLevel [CurrentCar] += 1;
+			AddUpgradeToken (-UpgradeCosts[MagnetLevel[CurrentCar]]);
 		} 
 		PlayerPrefs.SetInt ("MagnetLevel" + CurrentCar + "", MagnetLevel[CurrentCar]);
-		AddUpgradeToken (-UpgradeCosts[MagnetLevel[CurrentCar]]);
 		UIController.current_uicontroller.UpdateCarUpgradeUI();
 	}
 
@@ -463,9 +463,9 @@ public class GameData : MonoBehaviour {
 		if (ScoreMultiplierLevel [CurrentCar] < 4) 
 		{
 			ScoreMultiplierLevel [CurrentCar] += 1;
+			AddUpgradeToken (-UpgradeCosts[ScoreMultiplierLevel[CurrentCar]]);
 		} 
 		PlayerPrefs.SetInt ("ScoreMultiplierLevel" + CurrentCar + "", ScoreMultiplierLevel[CurrentCar]);
-		AddUpgradeToken (-UpgradeCosts[ScoreMultiplierLevel[CurrentCar]]);
 		UIController.current_uicontroller.UpdateCarUpgradeUI();
 	}
 
@@ -490,10 +490,9 @@ public class GameData : MonoBehaviour {
 		ulong current_time = (ulong)DateTime.UtcNow.Ticks;
 		string domestic_play_date = PlayerPrefs.GetString ("PlayDate");
 		ulong stored_time = ulong.Parse (domestic_play_date);
-		// 864000000000 ticks is one day (10,000,000 ticks per second). Unsigned arithmetic means
-		// that once more than a day has passed the subtraction wraps to a huge value instead of
-		// going negative, so the cast to int does not give a negative count.
-		ulong interval = 864000000000 - (current_time - stored_time);
+		// 864000000000 ticks is one day (10,000,000 ticks per second). The elapsed time is capped
+		// at one day, so once a day has passed the delay is 0 instead of a wrapped unsigned value.
+		ulong interval = 864000000000 - Math.Min (current_time - stored_time, 864000000000);
 		// Ticks to whole seconds, e.g. 12 hours left gives 432000000000 / 10000000 = 43200.
 		interval = interval / 10000000;
 		int interval_int = (int)interval;

@@ -192,8 +192,9 @@ namespace GooglePlayGames
 
 		public void LoadScores(string leaderboardId, LeaderboardStart start, int rowCount, LeaderboardCollection collection, LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback)
 		{
-			bestScores.TryGetValue((leaderboardId, user.id), out long best);
-			callback(new LeaderboardScoreData { PlayerScore = new Score(best, user.id) });
+			// A player with no score on the board yet has no entry, as on the service.
+			bool found = bestScores.TryGetValue((leaderboardId, user.id), out long best);
+			callback(new LeaderboardScoreData { PlayerScore = found ? new Score(best, user.id) : null });
 		}
 
 		public void ReportScore(long score, string board, Action<bool> callback)

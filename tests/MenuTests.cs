@@ -149,6 +149,15 @@ public class MenuTests : GameTest
 
 		Press("GoToMainMenu");
 		Assert.Equal(new[] { 17f, 11f, 14f }, new[] { Player.ShieldPowerTime, Player.MagnetPowerTime, Player.ScoreBoostPowerTime });
+
+		// At level 4 an upgrade changes nothing and costs nothing.
+		PlayerPrefs.SetInt("MagnetLevel0", 4);
+		PlayerPrefs.SetInt("ScoreMultiplierLevel0", 4);
+		Data.GetGameData();
+		Data.UpgradeShieldLevel();
+		Data.UpgradeMagnetLevel();
+		Data.UpgradeScoreMultiplierLevel();
+		Assert.Equal(new[] { 4, 4, 4, 100 - 4 - 6 - 8 }, new[] { Data.ShieldLevel[0], Data.MagnetLevel[0], Data.ScoreMultiplierLevel[0], Data.CollectedUpgradeToken });
 	}
 
 	[Fact]
@@ -235,6 +244,7 @@ public class MenuTests : GameTest
 		Host.Wait(1.1f);
 		Assert.True(Active("RewardAvailableIndicator"));
 		Assert.Equal("00:00", TextOf("DailyGiftsDelayButtonText"));
+		Assert.Equal(0, Data.TimeDelayForDailyGifts());
 		Press("ShowUpdatedDailyGiftsUIButton");
 		Assert.True(Active("RewardsUI"));
 	}

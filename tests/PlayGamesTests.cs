@@ -50,8 +50,11 @@ public class PlayGamesTests : GameTest
 	public void SignInKeepsTheHigherBestForTheSamePlayerAndTakesTheRemoteOneForAnother()
 	{
 		LaunchToMenu();
-		Social.ReportScore(700, Board, success => { });
 		Data.AddTopScore(500, Data.CurrentPlayerID);
+		Press("SignInCall");
+		Assert.Equal(500, RemoteBest());
+
+		Social.ReportScore(700, Board, success => { });
 		Press("SignInCall");
 		Assert.Equal(700, Data.TopScore);
 

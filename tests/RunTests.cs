@@ -369,6 +369,7 @@ public class RunTests : GameTest
 		Host.Wait(0.5f);
 		Assert.Equal(State.gameRunning, CurrentState);
 		Assert.True(GameController.GameSpeed >= Game.StartSpeed);
+		Assert.InRange(GameController.CurrentScore - score, 1, 1.5f * GameController.GameSpeed);
 	}
 
 	[Fact]
