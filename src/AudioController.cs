@@ -227,6 +227,8 @@ public class AudioController : MonoBehaviour {
 			ASGearUp.Stop ();
 
 			ASextra.volume = 1;
+			// The smash leaves the pitch at half; the crash plays at normal pitch.
+			ASextra.pitch = 1f;
 			ASextra.Stop ();
 			ASextra.loop = false;
 			ASextra.clip = Crash;

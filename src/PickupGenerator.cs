@@ -139,7 +139,7 @@ public class PickupGenerator : MonoBehaviour
 					}
 					else
 					{
-						PooledPickup.GetComponentInChildren<AutoMoveAndRotate>().moveUnitsPerSecond.value.z=-GameController.GameSpeed;
+						PooledPickup.GetComponentInChildren<AutoMoveAndRotate>().moveUnitsPerSecond.value=new Vector3(0,0,-GameController.GameSpeed);
 						
 						if(PlayerController.current_playercontroller.MagnetEnabled==true)
 						{
@@ -152,8 +152,8 @@ public class PickupGenerator : MonoBehaviour
 								DirectionVal.Normalize();
 								
 								// Pulled coins move at a fixed 20 units per second; the line above
-								// reset z first, so leaving range returns a coin to plain
-								// scrolling.
+								// reset the whole velocity first, so leaving range returns a coin to
+								// plain scrolling.
 								PooledPickup.GetComponentInChildren<AutoMoveAndRotate>().moveUnitsPerSecond.value=20*DirectionVal;
 							}
 						}

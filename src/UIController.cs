@@ -729,7 +729,7 @@ public class UIController : MonoBehaviour
 			statusnumber += +3 * GameData.current_gamedata.UnlockedCar[i];
 		}
 
-		if (GameData.current_gamedata.TopScore > 1000 && GameData.current_gamedata.TopScore < 3000) {
+		if (GameData.current_gamedata.TopScore > 1000 && GameData.current_gamedata.TopScore <= 3000) {
 			statusnumber += 5.0f;
 		} else if (GameData.current_gamedata.TopScore > 3000) {
 			statusnumber += 10.0f;
