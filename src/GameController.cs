@@ -352,11 +352,11 @@ public class GameController : MonoBehaviour {
 	}
 
 	void CheckGameStart(){
-		Vector3 touchpos;
-		touchpos = Vector3.zero - PlayerController.current_playercontroller.transform.position;
+		Vector3 offsettoorigin;
+		offsettoorigin = Vector3.zero - PlayerController.current_playercontroller.transform.position;
 		// The run only starts once the car's intro movement has brought it within 0.2 units of the
 		// origin. Until then Update keeps calling this every frame in gameStart.
-		if (Vector3.Magnitude (touchpos) < 0.2f) {
+		if (Vector3.Magnitude (offsettoorigin) < 0.2f) {
 			current_gamestate = GameState.gameRunning;
 			GameRunningUI.SetActive (true);
 			StartTime = Time.time;
@@ -561,10 +561,10 @@ public class GameController : MonoBehaviour {
 		GameOverScoreText.text = "" + CurrentScore + "";
 		// The car's coin bonus is a percentage. 40 coins with a value of 25 gives a bonus of 10,
 		// so 50 is added and shown as "+40 (+10)".
-		float tempcoin = CurrentCollectedCoins * (GameData.current_gamedata.CarCoinMultiplier [GameData.current_gamedata.CurrentCar] / 100f);
-		int tempd2 = CurrentCollectedCoins + (int)tempcoin;
-		GameOverCoinText.text = "+" + CurrentCollectedCoins + " (+" + (int)tempcoin + ")";
-		GameData.current_gamedata.AddCoin (tempd2);
+		float extracoins = CurrentCollectedCoins * (GameData.current_gamedata.CarCoinMultiplier [GameData.current_gamedata.CurrentCar] / 100f);
+		int totalcoins = CurrentCollectedCoins + (int)extracoins;
+		GameOverCoinText.text = "+" + CurrentCollectedCoins + " (+" + (int)extracoins + ")";
+		GameData.current_gamedata.AddCoin (totalcoins);
 		GameData.current_gamedata.AddUpgradeToken (CurrentCollectedUpgradeTokens);
 
 		ContinueUI.SetActive (false);
@@ -582,7 +582,7 @@ public class GameController : MonoBehaviour {
 
 		// Doubling coins is only allowed when the payout is above 10 and at most 500, and only if
 		// an ad is ready.
-		if (tempd2 > 10 && tempd2<=500) {
+		if (totalcoins > 10 && totalcoins<=500) {
 			if (UIController.current_uicontroller.AdAvailableToShow ()) {
 				DoubleCoinButton.GetComponentInChildren<Button> ().interactable = true;
 			} else {

@@ -488,8 +488,8 @@ public class GameData : MonoBehaviour {
 	{	
 		//Get remaining time in seconds for daily rewards
 		ulong current_time = (ulong)DateTime.UtcNow.Ticks;
-		string domestic_play_date = PlayerPrefs.GetString ("PlayDate");
-		ulong stored_time = ulong.Parse (domestic_play_date);
+		string stored_time_string = PlayerPrefs.GetString ("PlayDate");
+		ulong stored_time = ulong.Parse (stored_time_string);
 		// 864000000000 ticks is one day (10,000,000 ticks per second). The elapsed time is capped
 		// at one day, so once a day has passed the delay is 0 instead of a wrapped unsigned value.
 		ulong interval = 864000000000 - Math.Min (current_time - stored_time, 864000000000);
@@ -517,8 +517,8 @@ public class GameData : MonoBehaviour {
 			return true;
 		}
 			
-		string domestic_play_date = PlayerPrefs.GetString ("PlayDate");
-		ulong stored_time = ulong.Parse (domestic_play_date);
+		string stored_time_string = PlayerPrefs.GetString ("PlayDate");
+		ulong stored_time = ulong.Parse (stored_time_string);
 		ulong interval = current_time - stored_time;
 
 		// Integer division happens before the cast, so the check passes only after one full day of
@@ -536,8 +536,8 @@ public class GameData : MonoBehaviour {
 	public void GasTankAutoRefill()
 	{	
 		//Auto refill gas according to last play date for time synch
-		string domestic_play_date = PlayerPrefs.GetString ("PlayTime");
-		ulong stored_time = ulong.Parse (domestic_play_date);
+		string stored_time_string = PlayerPrefs.GetString ("PlayTime");
+		ulong stored_time = ulong.Parse (stored_time_string);
 		ulong current_time = (ulong)DateTime.UtcNow.Ticks;
 		ulong interval = current_time - stored_time;
 		// Percent per second times whole elapsed seconds. With a 60 minute refill time, 30 minutes

@@ -192,27 +192,27 @@ public class ObstacleGenerator : MonoBehaviour
 				// Only cars on the road surface are updated; raised ones keep their speed.
 				if(PooledObstacle.transform.position.y<0.025f)
 				{
-					float Magnitue=0;
+					float CarVelocity=0;
 					
 					if(PooledObstacle.GetComponentInChildren<ObstacleCarAI>()!=null)
 					{
 						if(GameController.current_gamestate==GameController.GameState.gameRunning)
 						{
-							Magnitue=PooledObstacle.GetComponentInChildren<ObstacleCarAI>().CurrentVelocity;
+							CarVelocity=PooledObstacle.GetComponentInChildren<ObstacleCarAI>().CurrentVelocity;
 						}
 						else
 						{
 							// Outside the running state cars just scroll with the road, and
 							// sideways motion stops.
-							Magnitue=0;
+							CarVelocity=0;
 						}
 					}
 					
 					if(PooledObstacle.GetComponentInChildren<AutoMoveAndRotate>()!=null)
 					{
-						PooledObstacle.GetComponentInChildren<AutoMoveAndRotate>().moveUnitsPerSecond.value.z=(-GameController.GameSpeed)+Magnitue;
+						PooledObstacle.GetComponentInChildren<AutoMoveAndRotate>().moveUnitsPerSecond.value.z=(-GameController.GameSpeed)+CarVelocity;
 						
-						if(Magnitue==0)
+						if(CarVelocity==0)
 						{
 							
 							PooledObstacle.GetComponentInChildren<AutoMoveAndRotate>().moveUnitsPerSecond.value.x=0;

@@ -7,8 +7,8 @@ using UnityEngine;
 public class StartupController : MonoBehaviour {
 
 	public GameObject Loading;
-	private bool mark;
-	private bool mark2;
+	private bool loadingPending;
+	private bool introPending;
 
 	// Use this for initialization
 	void Start () 
@@ -16,23 +16,23 @@ public class StartupController : MonoBehaviour {
 		Loading.SetActive (false);
 		// Resets the time scale in case an earlier scene left it changed.
 		Time.timeScale = 1.0f;
-		mark = true;
-		mark2 = true;
+		loadingPending = true;
+		introPending = true;
 	}
 	
 	// Update is called once per frame
 	void Update () 
 	{
-		if (mark2)
+		if (introPending)
 		{
 			// Runs once; the following Update goes on to loading.
 			Handheld.PlayFullScreenMovie("video.mp4", Color.blue, FullScreenMovieControlMode.Hidden, FullScreenMovieScalingMode.AspectFill);
-			mark2 = false;
+			introPending = false;
 		}
-		else if (mark)
+		else if (loadingPending)
 		{
 			Loading.SetActive (true);
-			mark = false;
+			loadingPending = false;
 			GPGSController.current_gpgscontroller.SignInCall();
 			GameData.current_gamedata.GoToGameScene();
 		}

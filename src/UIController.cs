@@ -609,12 +609,12 @@ public class UIController : MonoBehaviour
 		CarScoreBoostSlider.value = GameData.current_gamedata.CarScoreMultiplier[CarNo] / 100.0f;
 		CarCoinBoostSlider.value = GameData.current_gamedata.CarCoinMultiplier[CarNo] / 100.0f;
 
-		int upsm = GameData.current_gamedata.ShieldLevel[CarNo] + GameData.current_gamedata.MagnetLevel[CarNo] + GameData.current_gamedata.ScoreMultiplierLevel[CarNo];
-		if (upsm >= 12)
+		int carupgradelevel = GameData.current_gamedata.ShieldLevel[CarNo] + GameData.current_gamedata.MagnetLevel[CarNo] + GameData.current_gamedata.ScoreMultiplierLevel[CarNo];
+		if (carupgradelevel >= 12)
 		{
 			UpdateAchievementsUpgrades(CarNo);
 		}
-		UpgradeProgressSlider.value = upsm / 12.0f;
+		UpgradeProgressSlider.value = carupgradelevel / 12.0f;
 
 
 		ShopIndicatorUI.SetActive(false);
