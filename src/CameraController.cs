@@ -15,7 +15,6 @@ public class CameraController : MonoBehaviour
 	[HideInInspector]
 	public Vector3 targetPosition;
 
-	private float refflt;
 	private float cameraHeight;
 	private Vector3 refvec;
 	private Camera MainCamera;

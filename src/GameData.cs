@@ -495,8 +495,7 @@ public class GameData : MonoBehaviour {
 		ulong interval = 864000000000 - Math.Min (current_time - stored_time, 864000000000);
 		// Ticks to whole seconds, e.g. 12 hours left gives 432000000000 / 10000000 = 43200.
 		interval = interval / 10000000;
-		int interval_int = (int)interval;
-		return interval_int;
+		return (int)interval;
 	}
 
 	public void SetDailyGiftsDate()
@@ -521,9 +520,8 @@ public class GameData : MonoBehaviour {
 		ulong stored_time = ulong.Parse (stored_time_string);
 		ulong interval = current_time - stored_time;
 
-		// Integer division happens before the cast, so the check passes only after one full day of
-		// ticks.
-		if((float)(interval / 864000000000) >= 1f)
+		// Integer division, so the check passes only after one full day of ticks.
+		if(interval / 864000000000 >= 1)
 		{
 			return true;
 		}	
@@ -542,7 +540,7 @@ public class GameData : MonoBehaviour {
 		ulong interval = current_time - stored_time;
 		// Percent per second times whole elapsed seconds. With a 60 minute refill time, 30 minutes
 		// away adds 100 / 3600 * 1800 = 50. TankRefillTimeInMin must be above zero.
-		float refill_amount = 100f / (TankRefillTimeInMin * 60f) * (float)(interval / 10000000);
+		float refill_amount = 100f / (TankRefillTimeInMin * 60f) * (interval / 10000000);
 	
 		AddGasInTank (refill_amount);
 		// The stamp moves forward every call so the same elapsed time is never credited twice.

@@ -65,7 +65,7 @@ public class ObjectPoolManager : MonoBehaviour {
 		for (int z = 0; z < LevelInventory.Length; z++)
 		{
 			for (int i = 0; i < BlockInventorySize; i++) {
-				GameObject obj = (GameObject)Instantiate (LevelBlocks[z]);
+				GameObject obj = Instantiate (LevelBlocks[z]);
 				obj.SetActive(false);
 				LevelInventory[z].Add(obj);
 				LevelCollection.Add(obj);
@@ -75,7 +75,7 @@ public class ObjectPoolManager : MonoBehaviour {
 		for (int z = 0; z < ObstacleInventory.Length; z++)
 		{
 			for (int i = 0; i < ObstacleInventorySize; i++) {
-				GameObject obj = (GameObject)Instantiate (ObstacleBlocks[z]);
+				GameObject obj = Instantiate (ObstacleBlocks[z]);
 				obj.SetActive(false);
 				ObstacleInventory[z].Add(obj);
 				ObstacleCollection.Add(obj);
@@ -85,7 +85,7 @@ public class ObjectPoolManager : MonoBehaviour {
 		for (int z = 0; z < PickupInventory.Length; z++)
 		{
 			for (int i = 0; i < PickupInventorySize; i++) {
-				GameObject obj = (GameObject)Instantiate (PickupObjects[z]);
+				GameObject obj = Instantiate (PickupObjects[z]);
 				obj.SetActive(false);
 				PickupInventory[z].Add(obj);
 				PickupCollection.Add(obj);
@@ -132,19 +132,19 @@ public class ObjectPoolManager : MonoBehaviour {
 			switch (TypeIndex)
 			{
 			case 0:
-				GameObject obj = (GameObject)Instantiate (LevelBlocks[InventoryIndex]);
+				GameObject obj = Instantiate (LevelBlocks[InventoryIndex]);
 				obj.SetActive(false);
 				LevelInventory[InventoryIndex].Add(obj);
 				LevelCollection.Add(obj);
 				return obj;
 			case 1:
-				obj = (GameObject)Instantiate (ObstacleBlocks[InventoryIndex]);
+				obj = Instantiate (ObstacleBlocks[InventoryIndex]);
 				obj.SetActive(false);
 				ObstacleInventory[InventoryIndex].Add(obj);
 				ObstacleCollection.Add(obj);
 				return obj;
 			case 2:
-				obj = (GameObject)Instantiate (PickupObjects[InventoryIndex]);
+				obj = Instantiate (PickupObjects[InventoryIndex]);
 				obj.SetActive(false);
 				PickupInventory[InventoryIndex].Add(obj);
 				PickupCollection.Add(obj);

@@ -160,7 +160,6 @@ public class ObstacleGenerator : MonoBehaviour
 	bool ActiveObstacleCounter()
 	{
 		int CurrentNumberOfActiveObstacle=0;
-		bool _answer=true;
 		
 		List<GameObject> SearchObstacleCollection=ObjectPoolManager.current_poolmanager.ObstacleCollection;
 		
@@ -172,13 +171,12 @@ public class ObstacleGenerator : MonoBehaviour
 				
 				if(PooledObstacle.transform.position.z>(SpawnDistance-TriggerDistance) || CurrentNumberOfActiveObstacle>=MaxObstaclesInScene)
 				{
-					_answer=false;
-					return(_answer);
+					return false;
 				}
 			}	
 		}
 		
-		return(_answer);
+		return true;
 	}
 	
 	public void ActiveObstacleSpeedControl()

@@ -634,7 +634,7 @@ public class PlayerController : MonoBehaviour
 					direction.Normalize();
 
 					other.GetComponentInChildren<Animator>().Stop();
-					other.GetComponentInChildren<AutoMoveAndRotate>().rotateDegreesPerSecond.value = new Vector3(Random.Range(-360f,360f),Random.Range(-360f,360f),Random.Range(-360f,360f));;
+					other.GetComponentInChildren<AutoMoveAndRotate>().rotateDegreesPerSecond.value = new Vector3(Random.Range(-360f,360f),Random.Range(-360f,360f),Random.Range(-360f,360f));
 					other.GetComponentInChildren<AutoMoveAndRotate>().moveUnitsPerSecond.value = 10f*direction;
 				}
 				else

@@ -726,7 +726,7 @@ public class UIController : MonoBehaviour
 
 		for (int i = 0; i < 6; i++)
 		{
-			statusnumber += +3 * GameData.current_gamedata.UnlockedCar[i];
+			statusnumber += 3 * GameData.current_gamedata.UnlockedCar[i];
 		}
 
 		if (GameData.current_gamedata.TopScore > 1000 && GameData.current_gamedata.TopScore <= 3000) {
@@ -735,9 +735,7 @@ public class UIController : MonoBehaviour
 			statusnumber += 10.0f;
 		}
 
-		float UIProgress = statusnumber/100.0f;
-
-		PlayerProgressSlider.value = UIProgress; 
+		PlayerProgressSlider.value = statusnumber/100.0f;
 		PlayerStatTopScore.text = GameData.current_gamedata.TopScore.ToString();
 		PlayerStatCoin.text = GameData.current_gamedata.CollectedCoins.ToString();
 		PlayerStatGasCan.text = GameData.current_gamedata.CollectedGasCan.ToString();
