@@ -113,7 +113,7 @@ public class PickupGenerator : MonoBehaviour
 				}
 				
 				// Power-ups appear 3 units nearer than the coins' first row.
-				PooledPowerup.transform.position=new Vector3(Random.Range(-1,2)*PickupSpawnRange,0.4f,PickupSpawnDistance-3);
+				PooledPowerup.transform.position=new Vector3(Random.Range(-1,2)*PickupSpawnRange,PickupSpawnHeight,PickupSpawnDistance-3);
 				PooledPowerup.transform.rotation=Quaternion.identity;
 				
 				PooledPowerup.SetActive(true);

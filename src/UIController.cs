@@ -397,7 +397,7 @@ public class UIController : MonoBehaviour
 		UpdateRewardUI(0, GameController.current_gamecontroller.CurrentCollectedCoins+(int)extracoins);
 		break;
 		case 2://restart and fuel
-		GameData.current_gamedata.AddGasInTank(16.666666f);
+		GameData.current_gamedata.AddGasInTank(GameController.current_gamecontroller.FuelCostPerRun);
 		GameController.current_gamecontroller.RestartGame();
 		break;
 		case 3://gift
