@@ -38,7 +38,7 @@ public class ObstacleGenerator : MonoBehaviour
 	
 	public void GenerationCall()
 	{
-		if(ActiveObstacleCounter() && !DisableScript)
+		if(ObstaclesCanSpawn() && !DisableScript)
 		{
 			GenerateObstacles();
 		}	
@@ -157,7 +157,7 @@ public class ObstacleGenerator : MonoBehaviour
 	/// Returns false as soon as the active count reaches MaxObstaclesInScene or any active car is
 	/// still too far ahead.
 	/// </summary>
-	bool ActiveObstacleCounter()
+	bool ObstaclesCanSpawn()
 	{
 		int CurrentNumberOfActiveObstacle=0;
 		

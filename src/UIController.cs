@@ -134,14 +134,14 @@ public class UIController : MonoBehaviour
 
 		//Hide shop indicator when all is done 
 
-		int shopindicatorupdate = 0;
+		int totalpurchased = 0;
 
 		for(int i = 0; i < 6; i++){
 
-			shopindicatorupdate = shopindicatorupdate + GameData.current_gamedata.ShieldLevel[i] + GameData.current_gamedata.MagnetLevel[i] + GameData.current_gamedata.ScoreMultiplierLevel[i] + GameData.current_gamedata.UnlockedCar[i];
+			totalpurchased = totalpurchased + GameData.current_gamedata.ShieldLevel[i] + GameData.current_gamedata.MagnetLevel[i] + GameData.current_gamedata.ScoreMultiplierLevel[i] + GameData.current_gamedata.UnlockedCar[i];
 		}
 
-		if(shopindicatorupdate >= 78){
+		if(totalpurchased >= 78){
 			ShopIndicator.SetActive(false);
 		}
 
